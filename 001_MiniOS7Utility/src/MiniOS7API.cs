@@ -8,15 +8,22 @@ using System.IO.Ports;
 using System.Threading;
 using System.Timers;
 using System.Globalization;
+using MiniOS7_Utitlity_UDP;
 
 namespace MiniOS7_Utility
 {
     public class MiniOS7API
     {        
-        [DllImport("kernel32.dll", EntryPoint = "GetTickCount")]
-        public static extern uint GetTickCount();	/*腮亥켸鑒，몸륜눔撻뜩취앎槨25쌂취*/
-        [DllImport("CRC16.dll")]
-        public static extern int GetCRC16(ref Byte buffer, long len);
+        public static uint GetTickCount()	/*腮亥켸鑒，몸륜눔撻뜩취앎槨25쌂취*/
+        {
+            return (uint)Environment.TickCount;
+        }
+        public static int GetCRC16(Byte[] buffer, long len)
+        {
+            Byte[] data = new Byte[len];
+            Array.Copy(buffer, data, len);
+            return new Crc16().ComputeChecksum(data);
+        }
         public SerialPort ComPort;			/*눈잚慤숭*/
         private int iTimeout;				/*낚珂珂쇌，딧貫槨났취*/
         private uint t1;					/*딧槨속룻珂쇌돨췄가珂쇌，됴데攣瞳속첼鑒*/
@@ -731,10 +738,9 @@ namespace MiniOS7_Utility
                     {
                         FCB[i] = 0;
                     }
-                    // GetCRC16 gets a reference to the first array element and reads CRC16_LEN
-                    // bytes from there. The array must hold at least 258 bytes before the CRC
-                    // slots.
-                    crc = GetCRC16(ref FCB[0], CRC16_LEN);/*칵懃절儺雹*/
+                    // GetCRC16 gets the array and reads its first CRC16_LEN bytes. The array must
+                    // hold at least 258 bytes before the CRC slots.
+                    crc = GetCRC16(FCB, CRC16_LEN);/*칵懃절儺雹*/
                     // The CRC is stored high byte first in the last two frame bytes.
                     FCB[258] = Convert.ToByte((crc / 256));
                     FCB[259] = Convert.ToByte((crc % 256));
@@ -829,7 +835,7 @@ namespace MiniOS7_Utility
                         }
                     }
 
-                    crc = GetCRC16(ref Tempbyte[0], CRC16_LEN);/*칵懃절儺雹*/
+                    crc = GetCRC16(Tempbyte, CRC16_LEN);/*칵懃절儺雹*/
                     Tempbyte[258] = Convert.ToByte((crc / 256));
                     Tempbyte[259] = Convert.ToByte((crc % 256));
 
