@@ -1029,7 +1029,7 @@ namespace MiniOS7_Utility
                         sRet = SendCommand(i.ToString());//륩蛟"set checksum off"돨륩蛟
                         s1 = sRet.Substring(421, 44);
                         Console.WriteLine("stemp2: " + s1);
-                        s2 = stemp.Replace(stemp.Substring(416, 44), s1);
+                        s2 = stemp.Remove(416, 44).Insert(416, s1);
                         Console.WriteLine("sSend " + stemp.Substring(416, 44));
                         sBuffer = SendCommand("write " + i + "." + s2);
                     }
@@ -1094,7 +1094,7 @@ namespace MiniOS7_Utility
                         sRet = SendCommand(i.ToString());//륩蛟"set checksum off"돨륩蛟
                         s1 = sRet.Substring(421, 44);
                         Console.WriteLine("stemp2: " + s1);
-                        s2 = s[i].Replace(s[i].Substring(416, 44), s1);
+                        s2 = s[i].Remove(416, 44).Insert(416, s1);
                         Console.WriteLine("sSend " + s[i].Substring(416, 44));
                         sBuffer = SendCommand("write " + i + "." + s2);
                     }
