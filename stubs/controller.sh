@@ -16,11 +16,13 @@ until [ -e "$port.controller" ]; do sleep 0.1; done
 log=$(mktemp)
 mono "$here/controller/bin/Debug/net48/Controller.exe" "$port.controller" > "$log" &
 controller_pid=$!
-trap 'kill $controller_pid $socat_pid 2>/dev/null; rm -f "$log"' EXIT
+trap 'kill $controller_pid $socat_pid ${tail_pid:-} 2>/dev/null; rm -f "$log"' EXIT
 until grep -q ready "$log"; do sleep 0.1; done
 if [ $# -eq 0 ]; then
+    tail -f "$log" &
+    tail_pid=$!
     trap 'exit 0' INT TERM
-    tail -f "$log"
+    wait $tail_pid
 else
     xvfb-run -a mono "$here/../001_MiniOS7Utility/bin/Debug/net48/MiniOS7Utility.exe" "$port" "$@"
 fi
