@@ -331,8 +331,9 @@ namespace MiniOS7_Utility
             result.Add(new SystemInfo("Alias", LineSplit3[1].Substring(LineSplit3[1].IndexOf("=") + 1, LineSplit3[1].Length - LineSplit3[1].IndexOf("=") - 1)));
 
             RetDisk = SendCommand("mac");
-            // The MAC is taken as 17 characters starting two before the first ':' in the reply.
-            result.Add(new SystemInfo("Mac", RetDisk.Substring(RetDisk.IndexOf(":") - 2, 17)));
+            // The MAC is taken as 17 characters starting two before the first ':' in the reply, or
+            // "Null" when the reply has no ':' (a controller without Ethernet).
+            result.Add(new SystemInfo("Mac", RetDisk.IndexOf(":") == -1 ? "Null" : RetDisk.Substring(RetDisk.IndexOf(":") - 2, 17)));
 
             /*IP : Mask : Gateway*/
             result.Add(new SystemInfo("IP", GetIP()));
@@ -433,14 +434,14 @@ namespace MiniOS7_Utility
 	    /*눔왯땡崎叫嶠포MiniOS7돨斤口剂*/
 	    public void SetDate()
 	    {
-		    // Sends the PC's local date. The '/' in the format string is replaced by the current
-		    // culture's date separator. The ':' in SetTime's format is treated the same way.
-		    SendCommand("date " + DateTime.Now.ToString("MM/dd/yyyy"));
+		    // Sends the PC's local date. The invariant culture keeps the '/' in the format string,
+		    // whatever the PC's date separator; SetTime keeps its ':' the same way.
+		    SendCommand("date " + DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture));
 	    }
 	    /*눔왯땡崎叫嶠포MiniOS7돨누쇌*/
 	    public void SetTime()
 	    {
-		    SendCommand("time " + DateTime.Now.ToString("HH:mm:ss"));
+		    SendCommand("time " + DateTime.Now.ToString("HH:mm:ss", CultureInfo.InvariantCulture));
 	    }
 	
 	    /*MiniOS7API눔왯圈헙IP源*/
@@ -946,7 +947,7 @@ namespace MiniOS7_Utility
                     if (ComPort.BytesToRead > 0)
                     {
                         Array.Resize(ref @sbyte, ComPort.BytesToRead);
-                        ComPort.Read(@sbyte, 0, ComPort.BytesToRead);
+                        ComPort.Read(@sbyte, 0, @sbyte.Length);
                         return @sbyte[0];
                     }
                     else
@@ -980,21 +981,29 @@ namespace MiniOS7_Utility
             // RunEEP loads and starts the EEPROM helper on the controller and returns its block
             // count. Each numbered command then returns one block.
             iEEPROM_Size = RunEEP();
-            FileStream fs2 = new FileStream(fPath, FileMode.OpenOrCreate, FileAccess.Write);
+            FileStream fs2 = new FileStream(fPath, FileMode.Create, FileAccess.Write);
             BinaryWriter bw2 = new BinaryWriter(fs2,Encoding.Default);
-            for (i = 0; i < iEEPROM_Size; i++)
+            int ifsLenght;
+            // The file is closed even when a short block reply makes Substring throw.
+            try
             {
-                sRet = SendCommand(i.ToString());
-                // Every block is saved as 512 characters after the '.' plus CRLF, which makes 514
-                // bytes per line. WriteEEPROM relies on this when it divides the file length by
-                // 514.
-                s = sRet.Substring(sRet.IndexOf(".") + 1, 512) + "\r\n";
-                sbyteBuffer = Encoding.Default.GetBytes(s.ToCharArray());
-                bw2.Write(sbyteBuffer);
+                for (i = 0; i < iEEPROM_Size; i++)
+                {
+                    sRet = SendCommand(i.ToString());
+                    // Every block is saved as 512 characters after the '.' plus CRLF, which makes 514
+                    // bytes per line. WriteEEPROM relies on this when it divides the file length by
+                    // 514.
+                    s = sRet.Substring(sRet.IndexOf(".") + 1, 512) + "\r\n";
+                    sbyteBuffer = Encoding.Default.GetBytes(s.ToCharArray());
+                    bw2.Write(sbyteBuffer);
+                }
+                ifsLenght = (int)fs2.Length;
             }
-            int ifsLenght = (int)fs2.Length;
-            bw2.Close();
-            fs2.Close();
+            finally
+            {
+                bw2.Close();
+                fs2.Close();
+            }
             Thread.Sleep(300);
             Application.DoEvents();
             // "quit" leaves the helper after the file is closed.

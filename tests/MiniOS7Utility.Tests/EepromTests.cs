@@ -39,6 +39,8 @@ namespace MiniOS7Utility.Tests
             using (StandIn standIn = new StandIn())
             {
                 MiniOS7API api = standIn.Open();
+                // An older, longer file is saved over.
+                File.WriteAllText(Path.Combine(standIn.Folder, "saved.txt"), new string('x', 6000));
                 string[] blocks = Dump(api, standIn.Folder, "saved.txt");
                 Assert.Equal(new[] { Original(0), Original(1), Original(2), Original(3), Original(4), Original(5), Original(6), Original(7) }, blocks);
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Ports;
 using MiniOS7_Utility;
@@ -103,6 +104,10 @@ namespace MiniOS7Utility.Tests
                     { "Gateway", "127.0.0.1" }, { "IP2", "Null" }, { "Mask2", "Null" }, { "Gateway2", "Null" }
                 }, info);
             }
+            using (StandIn withoutEthernet = new StandIn("STUB-7188"))
+            {
+                Assert.Contains(withoutEthernet.Open().GetSystemInfo(), entry => entry.Name == "Mac" && entry.Value == "Null");
+            }
         }
 
         [Fact]
@@ -114,8 +119,12 @@ namespace MiniOS7Utility.Tests
                 api.SendCommand("date 01/02/2003");
                 api.SendCommand("time 04:05:06");
                 Assert.Equal(new DateTime(2003, 1, 2), api.GetDate());
+                // Finnish writes dates and times with '.', which the controller does not take.
+                CultureInfo culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("fi-FI");
                 api.SetDate();
                 api.SetTime();
+                CultureInfo.CurrentCulture = culture;
                 Assert.Equal(DateTime.Today, api.GetDate());
                 Assert.InRange(api.GetTime(), DateTime.Now.AddSeconds(-5), DateTime.Now.AddSeconds(5));
             }

@@ -20,7 +20,7 @@ namespace MiniOS7Utility.Tests
         readonly Process socat;
         readonly Process controller;
 
-        public StandIn()
+        public StandIn(string hardware = "STUB-7188E")
         {
             Directory.CreateDirectory(Folder);
             Port = Path.Combine(Folder, "port");
@@ -29,7 +29,7 @@ namespace MiniOS7Utility.Tests
             {
                 Thread.Sleep(50);
             }
-            ProcessStartInfo info = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Controller.exe") + " " + Port + ".controller");
+            ProcessStartInfo info = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Controller.exe") + " " + Port + ".controller " + hardware);
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
             controller = Process.Start(info);
