@@ -24,5 +24,5 @@ if [ $# -eq 0 ]; then
     trap 'exit 0' INT TERM
     wait $tail_pid
 else
-    xvfb-run -a mono "$here/../001_MiniOS7Utility/bin/Debug/net48/MiniOS7Utility.exe" "$port" "$@"
+    xvfb-run -a mono "$here/../MiniOS7Utility/bin/Debug/net48/MiniOS7Utility.exe" "$port" "$@"
 fi
