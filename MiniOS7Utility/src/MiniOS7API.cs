@@ -224,7 +224,7 @@ namespace MiniOS7_Utility
 	    public List<SystemInfo> GetSystemInfo()
         {
 		    List<SystemInfo> result = new List<SystemInfo>();
-		    string RetDisk;
+		    string sRet;
 		    /*刻鑒圈헙FAT괏닸포鑒莉<FileName, FileSize, Last Modify>*/
         string[] sSplit = new string[]{"\r\n", "\n\r", "\n"};
 		    /*렴賈\n俚륜눔돨FAT긍陋<a, b, c>*/
@@ -235,8 +235,8 @@ namespace MiniOS7_Utility
 		    DateTime date1, time1;
 		
 		    /*亶駱눈잚槨GetSystemInfo*/
-		    RetDisk = SendCommand("ver");
-		    LineSplit = RetDisk.Split(sSplit, System.StringSplitOptions.RemoveEmptyEntries);
+		    sRet = SendCommand("ver");
+		    LineSplit = sRet.Split(sSplit, System.StringSplitOptions.RemoveEmptyEntries);
 		    for(i = 1; i < LineSplit.Length; i++)
             {
                 if(LineSplit[i].IndexOf(">") != -1)
@@ -282,9 +282,9 @@ namespace MiniOS7_Utility
 
             result.Add(new SystemInfo("DateTime", date1.ToString("d") + " " + time1.ToString("T")));
 		    /*diag*/
-		    RetDisk = "";
-		    RetDisk = SendCommand("diag");
-            string[] LineSplit2 = RetDisk.Split(sSplit, StringSplitOptions.RemoveEmptyEntries);
+		    sRet = "";
+		    sRet = SendCommand("diag");
+            string[] LineSplit2 = sRet.Split(sSplit, StringSplitOptions.RemoveEmptyEntries);
 		    for(i = 1; i < LineSplit2.Length; i++)
             {
 			    /*칵훰duc>diag륩蛟鑒莉AInit* pin is normal(in 254 ~ 260ms), level=1.Init*/
@@ -316,24 +316,24 @@ namespace MiniOS7_Utility
 		    /*setcom*/
 		    for(i = 1; i <= 4; i++)
             {
-			    RetDisk = "";
-                RetDisk = SendCommand("setcom " + i);
-                string[] LineSplit1 = RetDisk.Split(sSplit, StringSplitOptions.RemoveEmptyEntries);
+			    sRet = "";
+                sRet = SendCommand("setcom " + i);
+                string[] LineSplit1 = sRet.Split(sSplit, StringSplitOptions.RemoveEmptyEntries);
 			    // Only the second line of each setcom reply is read. Ports 1 to 4 are always
 			    // queried.
 			    result.Add(new SystemInfo("COM" + i, LineSplit1[1].Substring(LineSplit1[1].IndexOf("is:") + 4, LineSplit1[1].Length - LineSplit1[1].IndexOf("is:") - 4)));
 		    }
 		
 		    /*Alias*/
-		    RetDisk = "";
-            RetDisk = SendCommand("alias");
-            string[] LineSplit3 = RetDisk.Split(sSplit, StringSplitOptions.RemoveEmptyEntries);
+		    sRet = "";
+            sRet = SendCommand("alias");
+            string[] LineSplit3 = sRet.Split(sSplit, StringSplitOptions.RemoveEmptyEntries);
             result.Add(new SystemInfo("Alias", LineSplit3[1].Substring(LineSplit3[1].IndexOf("=") + 1, LineSplit3[1].Length - LineSplit3[1].IndexOf("=") - 1)));
 
-            RetDisk = SendCommand("mac");
+            sRet = SendCommand("mac");
             // The MAC is taken as 17 characters starting two before the first ':' in the reply, or
             // "Null" when the reply has no ':' (a controller without Ethernet).
-            result.Add(new SystemInfo("Mac", RetDisk.IndexOf(":") == -1 ? "Null" : RetDisk.Substring(RetDisk.IndexOf(":") - 2, 17)));
+            result.Add(new SystemInfo("Mac", sRet.IndexOf(":") == -1 ? "Null" : sRet.Substring(sRet.IndexOf(":") - 2, 17)));
 
             /*IP : Mask : Gateway*/
             result.Add(new SystemInfo("IP", GetIP()));
@@ -390,15 +390,15 @@ namespace MiniOS7_Utility
 	    public DateTime GetDate()
 	    {
 		    string stemp;
-		    string sTime = "";
+		    string sDate = "";
 		    DateTime resultTime = new DateTime();
 		    stemp = SendCommand("date");
 		    if(stemp != "")
             {
-			    sTime = stemp.Substring(stemp.IndexOf("is") + 3, stemp.IndexOf("(") - stemp.IndexOf("is") - 3);
+			    sDate = stemp.Substring(stemp.IndexOf("is") + 3, stemp.IndexOf("(") - stemp.IndexOf("is") - 3);
             }
 
-		    if(DateTime.TryParse(sTime, out resultTime))
+		    if(DateTime.TryParse(sDate, out resultTime))
             {
                 return resultTime;
             }
@@ -412,15 +412,15 @@ namespace MiniOS7_Utility
 	    public DateTime GetTime()
 	    {
 		    string stemp;
-		    string sDate = "";
+		    string sTime = "";
             DateTime resultTime = new DateTime();
 		    stemp = SendCommand("time");
 		    if(stemp != "")
             {
-                sDate = stemp.Substring(stemp.IndexOf("is") + 3, stemp.IndexOf("\r\n", stemp.IndexOf("is")) - stemp.IndexOf("is") - 3);
+                sTime = stemp.Substring(stemp.IndexOf("is") + 3, stemp.IndexOf("\r\n", stemp.IndexOf("is")) - stemp.IndexOf("is") - 3);
             }
 
-		    if(DateTime.TryParse(sDate, out resultTime))
+		    if(DateTime.TryParse(sTime, out resultTime))
             {
                 return resultTime;
             }
@@ -933,7 +933,7 @@ namespace MiniOS7_Utility
         {
             bool TimeouterErr;
             String RetBuffer;
-            Byte[] @sbyte = new Byte[1];
+            Byte[] RetBytes = new Byte[1];
             if (ComPort.IsOpen)
             {
                 if (ComPort.BytesToRead > 0)
@@ -946,9 +946,9 @@ namespace MiniOS7_Utility
                 {
                     if (ComPort.BytesToRead > 0)
                     {
-                        Array.Resize(ref @sbyte, ComPort.BytesToRead);
-                        ComPort.Read(@sbyte, 0, @sbyte.Length);
-                        return @sbyte[0];
+                        Array.Resize(ref RetBytes, ComPort.BytesToRead);
+                        ComPort.Read(RetBytes, 0, RetBytes.Length);
+                        return RetBytes[0];
                     }
                     else
                     {
@@ -959,13 +959,13 @@ namespace MiniOS7_Utility
                         }
                     }
                 }
-                @sbyte[0] = 0;
-                return @sbyte[0];
+                RetBytes[0] = 0;
+                return RetBytes[0];
             }
             else
             {
-                @sbyte[0] = 1;
-                return @sbyte[0];
+                RetBytes[0] = 1;
+                return RetBytes[0];
             }
         }
 
@@ -983,7 +983,7 @@ namespace MiniOS7_Utility
             iEEPROM_Size = RunEEP();
             FileStream fs2 = new FileStream(fPath, FileMode.Create, FileAccess.Write);
             BinaryWriter bw2 = new BinaryWriter(fs2,Encoding.Default);
-            int ifsLenght;
+            int ifsLength;
             // The file is closed even when a short block reply makes Substring throw.
             try
             {
@@ -997,7 +997,7 @@ namespace MiniOS7_Utility
                     sbyteBuffer = Encoding.Default.GetBytes(s.ToCharArray());
                     bw2.Write(sbyteBuffer);
                 }
-                ifsLenght = (int)fs2.Length;
+                ifsLength = (int)fs2.Length;
             }
             finally
             {
@@ -1009,7 +1009,7 @@ namespace MiniOS7_Utility
             // "quit" leaves the helper after the file is closed.
             SendCommand("quit");
             if (i == iEEPROM_Size)
-            { return "Save EEPROM successfully at: " + fPath + " , Size= " + ifsLenght + " bytes."; }
+            { return "Save EEPROM successfully at: " + fPath + " , Size= " + ifsLength + " bytes."; }
             else
             { return "Save EEPROM errored!"; }
         }
