@@ -80,7 +80,7 @@ namespace MiniOS7_Utility
         {
 		    try
             {
-			    string stemp ="";
+			    string stemp;
                 ComPort.Open();
                 
                 /*畇→몸륜눔錦맣눈잚是랙죄젯쌈，呵겨뻠녑藁놔*/
@@ -230,7 +230,7 @@ namespace MiniOS7_Utility
 		    /*렴賈\n俚륜눔돨FAT긍陋<a, b, c>*/
 		    int i;
             string[] LineSplit;
-		    int[] iDisk = new int[3];
+		    int[] iDisk;
 		    /*斤口膠좆narray긍陋=，럽칵훰꼇畇뻔돨腮랙膠좆寧땍俚륜눔잚narray*/
 		    DateTime date1, time1;
 		
@@ -282,7 +282,6 @@ namespace MiniOS7_Utility
 
             result.Add(new SystemInfo("DateTime", date1.ToString("d") + " " + time1.ToString("T")));
 		    /*diag*/
-		    sRet = "";
 		    sRet = SendCommand("diag");
             string[] LineSplit2 = sRet.Split(sSplit, StringSplitOptions.RemoveEmptyEntries);
 		    for(i = 1; i < LineSplit2.Length; i++)
@@ -316,7 +315,6 @@ namespace MiniOS7_Utility
 		    /*setcom*/
 		    for(i = 1; i <= 4; i++)
             {
-			    sRet = "";
                 sRet = SendCommand("setcom " + i);
                 string[] LineSplit1 = sRet.Split(sSplit, StringSplitOptions.RemoveEmptyEntries);
 			    // Only the second line of each setcom reply is read. Ports 1 to 4 are always
@@ -325,7 +323,6 @@ namespace MiniOS7_Utility
 		    }
 		
 		    /*Alias*/
-		    sRet = "";
             sRet = SendCommand("alias");
             string[] LineSplit3 = sRet.Split(sSplit, StringSplitOptions.RemoveEmptyEntries);
             result.Add(new SystemInfo("Alias", LineSplit3[1].Substring(LineSplit3[1].IndexOf("=") + 1, LineSplit3[1].Length - LineSplit3[1].IndexOf("=") - 1)));
@@ -391,7 +388,7 @@ namespace MiniOS7_Utility
 	    {
 		    string stemp;
 		    string sDate = "";
-		    DateTime resultTime = new DateTime();
+		    DateTime resultTime;
 		    stemp = SendCommand("date");
 		    if(stemp != "")
             {
@@ -413,7 +410,7 @@ namespace MiniOS7_Utility
 	    {
 		    string stemp;
 		    string sTime = "";
-            DateTime resultTime = new DateTime();
+            DateTime resultTime;
 		    stemp = SendCommand("time");
 		    if(stemp != "")
             {
@@ -491,7 +488,7 @@ namespace MiniOS7_Utility
 		    stemp = SendCommand("ip2");
 		    // The string "Null" is returned when the second interface gives no '=' line.
 		    if(stemp.IndexOf("=") == -1 ) 
-			    return sRet = "Null";
+			    return "Null";
 		    else
             {
 			    sRet = stemp.Substring(stemp.IndexOf("=") + 1, stemp.IndexOf("\r\n", stemp.IndexOf("=")) - stemp.IndexOf("=") - 1);
@@ -505,7 +502,7 @@ namespace MiniOS7_Utility
             string sRet;
 		    stemp = SendCommand("mask2");
 		    if(stemp.IndexOf("=") == -1) 
-			    return sRet = "Null";
+			    return "Null";
 		    else
             {
 			    sRet = stemp.Substring(stemp.IndexOf("=") + 1, stemp.IndexOf("\r\n", stemp.IndexOf("=")) - stemp.IndexOf("=") - 1);
@@ -519,7 +516,7 @@ namespace MiniOS7_Utility
             string sRet;
 		    stemp = SendCommand("gateway2");
 		    if(stemp.IndexOf("=") == -1 ) 
-			    return sRet = "Null";
+			    return "Null";
 		    else
             {
 			    sRet = stemp.Substring(stemp.IndexOf("=") + 1, stemp.IndexOf("\r\n", stemp.IndexOf("=")) - stemp.IndexOf("=") - 1);
@@ -656,20 +653,20 @@ namespace MiniOS7_Utility
                 return "File did not upload, the size is 0 byte !";
             }
 
-		    byte[] fBuffer = new Byte[lbr];	/*돨쀼飈*/
+		    byte[] fBuffer;	/*돨쀼飈*/
             fBuffer = br.ReadBytes((int)lbr);
             br.Close();
             ReadFile.Close();
 
             /*삿혤匡숭돨딜묩珂쇌，딧제2001/11/16衣槨DateTime.Parse("2001/11/16")*/
-            DateTime dtTime = File.GetLastWriteTime(sPath.ToString());
+            DateTime dtTime = File.GetLastWriteTime(sPath);
 
             /*삿혤匡숭츤냔*/
             sPath = sPath.Substring(sPath.LastIndexOf("\\") + 1, sPath.Length - sPath.LastIndexOf("\\") - 1);
 			/*伽菉V.expg0928_cs.exe륩蛟v.expg0928_cs.exe*/
 
-            Byte[] ByteFileName = new Byte[sPath.Length];
-            ByteFileName = Encoding.Default.GetBytes(sPath.ToCharArray());
+            Byte[] ByteFileName;
+            ByteFileName = Encoding.Default.GetBytes(sPath);
 
             // Block count is the number of 256-byte data blocks rounded up, plus one for the
             // header block. For example, a 600-byte file gives (600+255)/256 = 3 data blocks, so
@@ -746,7 +743,6 @@ namespace MiniOS7_Utility
                     FCB[258] = Convert.ToByte((crc / 256));
                     FCB[259] = Convert.ToByte((crc % 256));
 
-                    Rec = 0;
                     // SendCmdFileData returns the first reply byte. It also uses 0 to mean no
                     // reply within 700 ms and 1 to mean the port is closed, and the branches below
                     // read those values that way.
@@ -893,11 +889,11 @@ namespace MiniOS7_Utility
         public String SendCommand(String sbuffer)
         {
             bool TimeouterErr;
-            String RetBuffer, tempbuffer;
+            String RetBuffer;
             if (ComPort.IsOpen)
             {
                 if (ComPort.BytesToRead > 0)
-                    tempbuffer = ComPort.ReadExisting();/*칵훰，꼇벎젯쌈샀덜쯤*/
+                    ComPort.ReadExisting();/*칵훰，꼇벎젯쌈샀덜쯤*/
                 TimeouterErr = false;
                 t1 = GetTickCount();
                 ComPort.Write(sbuffer + '\r');
@@ -932,16 +928,14 @@ namespace MiniOS7_Utility
         public Byte SendCmdFileData(Byte[] sbuffer)
         {
             bool TimeouterErr;
-            String RetBuffer;
             Byte[] RetBytes = new Byte[1];
             if (ComPort.IsOpen)
             {
                 if (ComPort.BytesToRead > 0)
-                    RetBuffer = ComPort.ReadExisting();/*칵훰，꼇벎젯쌈샀덜쯤*/
+                    ComPort.ReadExisting();/*칵훰，꼇벎젯쌈샀덜쯤*/
                 TimeouterErr = false;
                 t1 = GetTickCount();
                 ComPort.Write(sbuffer, 0, sbuffer.Length);
-                RetBuffer = "";
                 while (!TimeouterErr)
                 {
                     if (ComPort.BytesToRead > 0)
@@ -959,13 +953,11 @@ namespace MiniOS7_Utility
                         }
                     }
                 }
-                RetBytes[0] = 0;
-                return RetBytes[0];
+                return 0;
             }
             else
             {
-                RetBytes[0] = 1;
-                return RetBytes[0];
+                return 1;
             }
         }
 
@@ -994,7 +986,7 @@ namespace MiniOS7_Utility
                     // bytes per line. WriteEEPROM relies on this when it divides the file length by
                     // 514.
                     s = sRet.Substring(sRet.IndexOf(".") + 1, 512) + "\r\n";
-                    sbyteBuffer = Encoding.Default.GetBytes(s.ToCharArray());
+                    sbyteBuffer = Encoding.Default.GetBytes(s);
                     bw2.Write(sbyteBuffer);
                 }
                 ifsLength = (int)fs2.Length;
@@ -1174,7 +1166,6 @@ namespace MiniOS7_Utility
                 }
             }
 
-		    sRet = "";
 		    Application.DoEvents();
 		    SendCommand("loadr");
     		Thread.Sleep(300);
