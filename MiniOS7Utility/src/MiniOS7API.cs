@@ -732,7 +732,7 @@ namespace MiniOS7_Utility
                     FCB[28] = 0;
                     FCB[29] = Convert.ToByte(dtTime.Second);
 
-                    for (i = 30; i < 258; i++)
+                    for (i = 30; i < CRC16_LEN; i++)
                     {
                         FCB[i] = 0;
                     }
@@ -740,8 +740,8 @@ namespace MiniOS7_Utility
                     // hold at least 258 bytes before the CRC slots.
                     crc = GetCRC16(FCB, CRC16_LEN);/*칵懃절儺雹*/
                     // The CRC is stored high byte first in the last two frame bytes.
-                    FCB[258] = Convert.ToByte((crc / 256));
-                    FCB[259] = Convert.ToByte((crc % 256));
+                    FCB[CRC16_LEN] = Convert.ToByte((crc / 256));
+                    FCB[CRC16_LEN + 1] = Convert.ToByte((crc % 256));
 
                     // SendCmdFileData returns the first reply byte. It also uses 0 to mean no
                     // reply within 700 ms and 1 to mean the port is closed, and the branches below
@@ -833,8 +833,8 @@ namespace MiniOS7_Utility
                     }
 
                     crc = GetCRC16(Tempbyte, CRC16_LEN);/*칵懃절儺雹*/
-                    Tempbyte[258] = Convert.ToByte((crc / 256));
-                    Tempbyte[259] = Convert.ToByte((crc % 256));
+                    Tempbyte[CRC16_LEN] = Convert.ToByte((crc / 256));
+                    Tempbyte[CRC16_LEN + 1] = Convert.ToByte((crc % 256));
 
                     // The retry counter is reset for every data block, so each block gets its own
                     // two resends.
