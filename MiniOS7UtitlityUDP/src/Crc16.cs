@@ -46,16 +46,13 @@ namespace MiniOS7_Utitlity_UDP
             // Length count
             int length = bytes.Length;
             ushort crc;
-            int bytePos;
-            bytePos = 0;
             // Starting from 0, an empty array returns 0, and {0x01} returns 0x1021; the ushort
             // cast drops the bits shifted past 16.
             crc = 0;
             for (int i = 0; i < length; i++)
             {
                 // Convert CRC
-                crc = (ushort)((table[(crc >> 8) ^ bytes[bytePos]]) ^ (crc << 8));
-                bytePos++;
+                crc = (ushort)((table[(crc >> 8) ^ bytes[i]]) ^ (crc << 8));
             }
             // Return
             return crc;
